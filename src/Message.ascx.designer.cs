@@ -1,0 +1,4 @@
+public partial class Message
+{
+    protected global::System.Web.UI.WebControls.Label lblMessage;
+}
