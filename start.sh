@@ -12,7 +12,7 @@ PGPASSWORD=candidateapp psql -h localhost -U candidateapp -d candidateapp -qf db
 
 dotnet build src -nologo -v q
 
-pkill -f fastcgi-mono-server4 || true
+pkill -f fastcgi-mono-server4 && sleep 1
 [ -f /tmp/candidateapp-nginx.pid ] && nginx -c /tmp/candidateapp-nginx.conf -s stop && sleep 1
 MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$site" /socket=tcp:127.0.0.1:9000 > /tmp/candidateapp-mono.log 2>&1 &
 cat > /tmp/candidateapp-nginx.conf <<CONF
