@@ -5,8 +5,8 @@ using System.Web.UI.WebControls;
 
 /// <summary>
 /// Page links for a list. PageIndex is 1-based; PageIndex, PageSize and TotalRecords are kept in
-/// ViewState. A page link redraws the links and raises PageIndexChanged; the size list goes back
-/// to the first page and raises PageSizeChanged.
+/// ViewState. A page link redraws the links and raises PageIndexChanged; the size list raises
+/// PageSizeChanged.
 /// </summary>
 public partial class Pager : UserControl
 {
@@ -54,7 +54,6 @@ public partial class Pager : UserControl
     protected void ddlPageSize_SelectedIndexChanged(object sender, EventArgs e)
     {
         PageSize = int.Parse(ddlPageSize.SelectedValue);
-        PageIndex = 1;
         if (PageSizeChanged != null)
         {
             PageSizeChanged(this, EventArgs.Empty);

@@ -396,7 +396,7 @@ public partial class candidateList : AdminPageBase
 
     /// <summary>
     /// The new size is applied before rebinding, so the data call fetches pages of the new size.
-    /// The page index is left as is.
+    /// The list goes back to the first page, as the old index could point past the new last page.
     /// </summary>
     protected void pgrCandidateList_PageSizeChanged(object sender, EventArgs e)
     {
@@ -405,6 +405,7 @@ public partial class candidateList : AdminPageBase
             Pager pager = (Pager)sender;
             int pageSize = pager.PageSize;
             pgrCandidateList.PageSize = pageSize;
+            pgrCandidateList.PageIndex = 1;
 
             long totalRecords = 0;
             BindCandidateList(out totalRecords);
