@@ -474,8 +474,8 @@ public partial class candidateList : AdminPageBase
 
     /// <summary>
     /// PageIndex is 1-based on the pager and 0-based for the data call, hence the -1. Filters come
-    /// straight from the search controls on every call. On any exception totalRecords is 0 and the
-    /// repeater keeps its previous state.
+    /// straight from the search controls on every call. On any exception totalRecords is 0, the
+    /// list and pager are hidden and an error message is shown.
     /// </summary>
     private void BindCandidateList(out long totalRecords)
     {
@@ -509,6 +509,11 @@ public partial class candidateList : AdminPageBase
         {
             logger.Error("{0}({1}) - {2}", "candidateList", "BindCandidateList", ex.Message);
             totalRecords = 0;
+            rptCandidateList.Visible = false;
+            divPager.Visible = false;
+            uclMessage.Text = "Unable to load records.";
+            uclMessage.Visible = true;
+            uclMessage.Type = Message.MessageType.Error;
         }
     }
 
