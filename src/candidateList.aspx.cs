@@ -236,11 +236,11 @@ public partial class candidateList : AdminPageBase
                     pgrCandidateList.DataBind();
                 }
             }
-            else if (e.CommandName.ToString().ToUpper() == "EDIT")
+            else if (e.CommandName.ToUpper() == "EDIT")
             {
                 Response.Redirect("candidateAdd.aspx?" + AdminURLConstants.APPID + "=" + e.CommandArgument.ToString());
             }
-            else if (e.CommandName.ToString().ToUpper() == "DISABLE")
+            else if (e.CommandName.ToUpper() == "DISABLE")
             {
                 // The service reports failure by returning the string "Error"; any other value is
                 // treated as success.
@@ -268,7 +268,7 @@ public partial class candidateList : AdminPageBase
                     uclMessage.Type = Message.MessageType.Error;
                 }
             }
-            else if (e.CommandName.ToString().ToUpper() == "DELETE")
+            else if (e.CommandName.ToUpper() == "DELETE")
             {
                 // The row is read before the delete because the resume and visa file names are
                 // needed after the record is gone. If no row exists, Rows[0] throws and only a log
@@ -317,15 +317,15 @@ public partial class candidateList : AdminPageBase
                     uclMessage.Type = Message.MessageType.Error;
                 }
             }
-            else if (e.CommandName.ToString().ToUpper() == "VIEW")
+            else if (e.CommandName.ToUpper() == "VIEW")
             {
                 Response.Redirect("candidateView.aspx?" + AdminURLConstants.APPID + "=" + e.CommandArgument.ToString());
             }
-            else if (e.CommandName.ToString().ToUpper() == "EMAIL")
+            else if (e.CommandName.ToUpper() == "EMAIL")
             {
                 Response.Redirect("sendEmails.aspx?" + AdminURLConstants.APPIDS + "=" + e.CommandArgument.ToString());
             }
-            else if (e.CommandName.ToString().ToUpper() == "OPEN")
+            else if (e.CommandName.ToUpper() == "OPEN")
             {
                 string visaPath = Server.MapPath("~/" + GlobalConfigurationSettings.VisaFileDirectory);
                 string[] files = e.CommandArgument.ToString().Split('~');
@@ -343,7 +343,7 @@ public partial class candidateList : AdminPageBase
                 {
                     for (int i = 0; i < fileNames.Length; i++)
                     {
-                        byte[] fileBytes = System.IO.File.ReadAllBytes(filePaths[i]);
+                        byte[] fileBytes = File.ReadAllBytes(filePaths[i]);
                         // Entries are named by file name only, so two inputs with the same name
                         // give duplicate entries. Size is set from the byte count read.
                         var zipEntry = new ZipEntry(Path.GetFileName(filePaths[i])) { Size = fileBytes.Length };
@@ -484,7 +484,7 @@ public partial class candidateList : AdminPageBase
             DataSet drCandidateList = new DataSet();
 
             // totalRecords is the full match count across all pages, not the rows on this page.
-            drCandidateList = new CandidateDetails().GetCandidateDetailsDisplayList(txtSearch.Text.Trim(), txtLastName.Text.Trim(), txtLocation.Text.Trim(), txtEmail.Text.Trim(), txtSkills.Text.Trim(), ddlVisaStatus.SelectedValue.ToString(), chkIsHotList.Checked, chkIsNew.Checked, chkIsActive.Checked, 
+            drCandidateList = new CandidateDetails().GetCandidateDetailsDisplayList(txtSearch.Text.Trim(), txtLastName.Text.Trim(), txtLocation.Text.Trim(), txtEmail.Text.Trim(), txtSkills.Text.Trim(), ddlVisaStatus.SelectedValue, chkIsHotList.Checked, chkIsNew.Checked, chkIsActive.Checked, 
                                                                                     pgrCandidateList.PageIndex - 1, pgrCandidateList.PageSize, SortColumn, SortDirection, out totalRecords);
 
             if (drCandidateList.Tables[0].Rows.Count > 0)
