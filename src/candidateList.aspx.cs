@@ -381,10 +381,6 @@ public partial class candidateList : AdminPageBase
     {
         try
         {
-            Pager pager = (Pager)sender;
-            int pageIndex = pager.PageIndex;
-            pager.PageIndex = pageIndex;
-
             long totalRecords = 0;
             BindCandidateList(out totalRecords);
         }
@@ -403,8 +399,7 @@ public partial class candidateList : AdminPageBase
         try
         {
             Pager pager = (Pager)sender;
-            int pageSize = pager.PageSize;
-            pgrCandidateList.PageSize = pageSize;
+            pgrCandidateList.PageSize = pager.PageSize;
             pgrCandidateList.PageIndex = 1;
 
             long totalRecords = 0;
