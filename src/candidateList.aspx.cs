@@ -476,20 +476,18 @@ public partial class candidateList : AdminPageBase
     {
         try
         {
-            DataSet drCandidateList = new DataSet();
-
             // totalRecords is the full match count across all pages, not the rows on this page.
-            drCandidateList = new CandidateDetails().GetCandidateDetailsDisplayList(txtSearch.Text.Trim(), txtLastName.Text.Trim(), txtLocation.Text.Trim(), txtEmail.Text.Trim(), txtSkills.Text.Trim(), ddlVisaStatus.SelectedValue, chkIsHotList.Checked, chkIsNew.Checked, chkIsActive.Checked, 
+            DataSet dsCandidateList = new CandidateDetails().GetCandidateDetailsDisplayList(txtSearch.Text.Trim(), txtLastName.Text.Trim(), txtLocation.Text.Trim(), txtEmail.Text.Trim(), txtSkills.Text.Trim(), ddlVisaStatus.SelectedValue, chkIsHotList.Checked, chkIsNew.Checked, chkIsActive.Checked, 
                                                                                     pgrCandidateList.PageIndex - 1, pgrCandidateList.PageSize, SortColumn, SortDirection, out totalRecords);
 
-            if (drCandidateList.Tables[0].Rows.Count > 0)
+            if (dsCandidateList.Tables[0].Rows.Count > 0)
             {
                 rptCandidateList.Visible = true;
                 trNoRecordFound.Visible = false;
                 pgrCandidateList.Visible = true;
                 divPager.Visible = true;
 
-                rptCandidateList.DataSource = drCandidateList;
+                rptCandidateList.DataSource = dsCandidateList;
                 rptCandidateList.DataBind();
             }
             else
