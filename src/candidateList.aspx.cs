@@ -339,7 +339,7 @@ public partial class candidateList : AdminPageBase
                 }
                 Response.AddHeader("Content-Disposition", "attachment; filename=" + files[1].Replace(" ", "_") + "-visa.zip");
                 Response.ContentType = "application/zip";
-                using (ZipOutputStream zipoutputstream = new ZipOutputStream(Response.OutputStream))
+                using (ZipOutputStream zipOutputStream = new ZipOutputStream(Response.OutputStream))
                 {
                     for (int i = 0; i < fileNames.Length; i++)
                     {
@@ -347,11 +347,11 @@ public partial class candidateList : AdminPageBase
                         // Entries are named by file name only, so two inputs with the same name
                         // give duplicate entries. Size is set from the byte count read.
                         var zipEntry = new ZipEntry(Path.GetFileName(filePaths[i])) { Size = fileBytes.Length };
-                        zipoutputstream.PutNextEntry(zipEntry);
-                        zipoutputstream.Write(fileBytes, 0, fileBytes.Length);
+                        zipOutputStream.PutNextEntry(zipEntry);
+                        zipOutputStream.Write(fileBytes, 0, fileBytes.Length);
                     }
-                    zipoutputstream.Flush();
-                    zipoutputstream.Close();
+                    zipOutputStream.Flush();
+                    zipOutputStream.Close();
                 }
                 // Response.End throws ThreadAbortException to stop the page from rendering HTML
                 // after the zip. The empty catch below swallows it, and Response.Redirect's abort,
